@@ -97,7 +97,7 @@ public class GameController : MonoBehaviour {
 		if (col.gameObject.tag == "Enemy") {
             health -= 100;
 			damage.fillAmount-= 0.2f;
-            if (damage.fillAmount <= 0)
+            if (damage.fillAmount < 0.1f)
 			{
                 Popwindows.instance.LevelFail();
             }

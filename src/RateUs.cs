@@ -9,7 +9,7 @@ public class RateUs : MonoBehaviour {
 	void Start () {
 
         RateUsWindow.SetActive(false);
-        
+        StartCoroutine(wait());
 	}
     /// <summary>
     /// Shows the prompt after 5 s, at most once per app run, because the static flag survives scene
