@@ -11,7 +11,7 @@ Host.Load ("MainMenu");
 Host.Frame ();
 Console.WriteLine ($"MainMenu: saved score {MainMenu.instance.Score.text}; pressing Play");
 MainMenu.instance.play ();
-Scenes.Until (() => Host.scene == "GamePlay", () => Host.Frame ());
+Scenes.Until (() => Host.scene == "GamePlay", Host.Frame);
 Host.Frame (0);
 var pop = Popwindows.instance;
 var game = GameController.ins;

@@ -66,11 +66,7 @@ namespace UnityEngine
 			AddComponent<Transform>();
 		}
 
-		public void SetActive(bool value)
-		{
-			activeSelf = value;
-			if (value) Host.Wake();
-		}
+		public void SetActive(bool value) { activeSelf = value; if (value) Host.Wake(); }
 
 		public T AddComponent<T>() where T : Component, new()
 		{
@@ -83,10 +79,7 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
 
 		// Calls the named method on each of the object's scripts: how the host delivers physics and animation events.
-		public void SendMessage(string methodName, object value = null)
-		{
-			foreach (var c in components.ToList()) Host.Call(c, methodName, value);
-		}
+		public void SendMessage(string methodName, object value = null) { foreach (var c in components.ToList()) Host.Call(c, methodName, value); }
 
 		public static GameObject Find(string name) => Host.objects.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 		public static GameObject FindGameObjectWithTag(string tag) => Host.objects.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
@@ -99,10 +92,7 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 	}
 
-	public class Behaviour : Component
-	{
-		public bool enabled = true;
-	}
+	public class Behaviour : Component { public bool enabled = true; }
 
 	public class MonoBehaviour : Behaviour
 	{
@@ -164,10 +154,7 @@ namespace UnityEngine
 		public static Quaternion identity => new Quaternion { w = 1 };
 	}
 
-	public static class Mathf
-	{
-		public static int FloorToInt(float f) => (int)Math.Floor(f);
-	}
+	public static class Mathf { public static int FloorToInt(float f) => (int)Math.Floor(f); }
 
 	public static class Random
 	{
@@ -183,10 +170,7 @@ namespace UnityEngine
 
 	public class HideInInspector : Attribute { }
 
-	public static class Time
-	{
-		public static float timeScale = 1, deltaTime;
-	}
+	public static class Time { public static float timeScale = 1, deltaTime; }
 
 	public static class PlayerPrefs
 	{
@@ -208,16 +192,9 @@ namespace UnityEngine
 	}
 
 	public enum ScreenOrientation { Portrait, LandscapeLeft }
+	public static class Screen { public static ScreenOrientation orientation; }
 
-	public static class Screen
-	{
-		public static ScreenOrientation orientation;
-	}
-
-	public static class AudioListener
-	{
-		public static float volume = 1;
-	}
+	public static class AudioListener { public static float volume = 1; }
 
 	public static class Resources
 	{
@@ -227,7 +204,6 @@ namespace UnityEngine
 	}
 
 	public class Sprite : Object { }
-
 	public class AudioClip : Object { }
 
 	public class AudioSource : Behaviour
@@ -236,24 +212,12 @@ namespace UnityEngine
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) => lastClip = clip;
 	}
 
-	public class Camera : Behaviour
-	{
-		public static Camera main => (Camera)Object.FindObjectOfType(typeof(Camera));
-	}
+	public class Camera : Behaviour { public static Camera main => (Camera)Object.FindObjectOfType(typeof(Camera)); }
 
 	public enum RigidbodyConstraints { None, FreezeAll }
-
-	public class Rigidbody : Component
-	{
-		public RigidbodyConstraints constraints;
-	}
-
+	public class Rigidbody : Component { public RigidbodyConstraints constraints; }
 	public class Collider : Component { }
-
-	public class Collision
-	{
-		public GameObject gameObject;
-	}
+	public class Collision { public GameObject gameObject; }
 
 	public class Animator : Behaviour
 	{
@@ -299,7 +263,9 @@ namespace UnityEngine
 			building = false;
 		}
 
-		public static void Frame(float seconds = 0.02f)
+		public static void Frame() => Frame(0.02f);
+
+		public static void Frame(float seconds)
 		{
 			Time.deltaTime = seconds * Time.timeScale;
 			time += Time.deltaTime;
@@ -308,11 +274,6 @@ namespace UnityEngine
 			foreach (var b in Scripts()) if (b.started && Active(b)) Call(b, "Update");
 			foreach (var r in routines.ToList()) if (r.owner.destroyed) routines.Remove(r); else if (time >= r.at) Step(r);
 			if (pending != null) { var level = pending; pending = null; Load(level); }
-		}
-
-		public static void Run(float seconds)
-		{
-			for (int n = (int)Math.Round(seconds / 0.02f); n > 0; n--) Frame();
 		}
 
 		// A key pressed and released within one frame, as a phone's back button is.
@@ -359,13 +320,6 @@ namespace UnityEngine.UI
 		public float fillAmount { get => fill; set => fill = Math.Clamp(value, 0f, 1f); }
 	}
 
-	public class Text : Behaviour
-	{
-		public string text = "";
-	}
-
-	public class Button : Behaviour
-	{
-		public bool interactable = true;
-	}
+	public class Text : Behaviour { public string text = ""; }
+	public class Button : Behaviour { public bool interactable = true; }
 }
