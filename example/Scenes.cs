@@ -20,10 +20,10 @@ public static class Scenes
 		Host.AddScene ("GamePlay", GamePlayScene);
 	}
 
-	// Steps until done, or for 200 s of frames at most.
+	// The host's loop: steps until done or Quit, for 200 s of frames at most.
 	public static void Until (Func<bool> done, Action step)
 	{
-		for (int n = 0; !done () && n < 10000; n++) step ();
+		for (int n = 0; !done () && !Application.hasQuit && n < 10000; n++) step ();
 	}
 
 	// The rider's part: rides to the open spot and stays in its trigger, one physics step a frame, until the

@@ -9,7 +9,7 @@ using Xunit;
 // The game driven as the host and the player do, on the example's scenes.
 public class GameTests
 {
-	// A fresh start: cleared PlayerPrefs, the scene built and its first frame run. The rate-us prompt
+	// A fresh run: cleared PlayerPrefs, the scene built and its first frame run. The rate-us prompt
 	// counts as shown this run, so that it pauses no other test.
 	static void Open (string scene, int level = 1, int bike = 0, int score = 0)
 	{
@@ -17,6 +17,7 @@ public class GameTests
 		PlayerPrefs.DeleteAll ();
 		PlayerPrefs.SetInt ("PlayerScore", score);
 		RateUs.rate = true;
+		Application.hasQuit = false;
 		Scenes.level = level;
 		Scenes.bike = bike;
 		Host.Load (scene);
@@ -102,7 +103,6 @@ public class GameTests
 		Assert.True (menu.Exit.activeSelf && !menu.Rate.activeSelf);
 		menu.Nopressed ();
 		Assert.True (menu.MainPanel.activeSelf && !menu.Exit.activeSelf);
-		Application.hasQuit = false;
 		menu.yespressed ();
 		Assert.True (Application.hasQuit);
 	}
@@ -191,7 +191,8 @@ public class GameTests
 		Host.Frame (31);
 		Host.Frame ();
 		Assert.Equal ("0", pop.timer.text);
-		Assert.True (Popwindows.gameEnd);
+		Host.Frame (1.1f);
+		Assert.True (pop.fail.activeSelf);
 	}
 
 	[Fact]
