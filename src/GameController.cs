@@ -84,9 +84,10 @@ public class GameController : MonoBehaviour {
 		} else {
 			return;
 		}
-			if (levelDelivery == PizzaDelivered) {
+			if (levelDelivery == PizzaDelivered && !levelup) {
 			   GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
 				Popwindows.instance.LevelUp ();
+				levelup = true;
 			}
 		
 	}

@@ -186,9 +186,9 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		internal static KeyCode key;
+		internal static KeyCode key, released;
 		public static bool GetKey(KeyCode k) => key == k;
-		public static bool GetKeyUp(KeyCode k) => key == k;
+		public static bool GetKeyUp(KeyCode k) => released == k;
 	}
 
 	public enum ScreenOrientation { Portrait, LandscapeLeft }
@@ -276,12 +276,15 @@ namespace UnityEngine
 			if (pending != null) { var level = pending; pending = null; Load(level); }
 		}
 
-		// A key pressed and released within one frame, as a phone's back button is.
+		// A key held for one frame and released in the next, as a phone's back button is.
 		public static void Tap(KeyCode key)
 		{
 			Input.key = key;
 			Frame();
 			Input.key = KeyCode.None;
+			Input.released = key;
+			Frame();
+			Input.released = KeyCode.None;
 		}
 
 		static List<MonoBehaviour> Scripts() => objects.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();

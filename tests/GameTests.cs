@@ -180,6 +180,10 @@ public class GameTests
 		Assert.True (pop.success.activeSelf);
 		Assert.Equal ("win", AudioSource.lastClip.name);
 		Assert.Equal (6000, PlayerPrefs.GetInt ("PlayerScore"));
+		// The win plays once: no later frame starts it again.
+		AudioSource.lastClip = null;
+		Host.Frame (1.1f);
+		Assert.Null (AudioSource.lastClip);
 	}
 
 	[Fact]
