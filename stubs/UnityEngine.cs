@@ -186,8 +186,7 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		internal static KeyCode key, released;
-		public static bool GetKey(KeyCode k) => key == k;
+		internal static KeyCode released;
 		public static bool GetKeyUp(KeyCode k) => released == k;
 	}
 
@@ -276,12 +275,9 @@ namespace UnityEngine
 			if (pending != null) { var level = pending; pending = null; Load(level); }
 		}
 
-		// A key held for one frame and released in the next, as a phone's back button is.
+		// A key's release: the one frame in which Input.GetKeyUp answers true for it.
 		public static void Tap(KeyCode key)
 		{
-			Input.key = key;
-			Frame();
-			Input.key = KeyCode.None;
 			Input.released = key;
 			Frame();
 			Input.released = KeyCode.None;
