@@ -85,8 +85,7 @@ public class Popwindows : MonoBehaviour
             if (myTimer > 0)
             {
                 myTimer -= Time.deltaTime;
-                int _time = Mathf.FloorToInt(myTimer);
-                 timer.text = _time.ToString ();
+                 timer.text = Mathf.FloorToInt(myTimer).ToString ();
 
             }
             else if (myTimer <= 1)
